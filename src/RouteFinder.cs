@@ -21,6 +21,13 @@ namespace RouteFinderParser
 
         Uri url = new Uri("http://rfinder.asalink.net/free/autoroute_rtx.php");
 
+        public RouteFinder() { }
+
+        /// <summary>
+        /// Posts to the planner at this address instead of the default one.
+        /// </summary>
+        public RouteFinder(Uri url) { this.url = url; }
+
         /// <summary>
         /// Request values are copied in first. Country codes the caller left blank are filled from
         /// the page afterwards.
