@@ -87,9 +87,9 @@ namespace RouteFinderParser
                                                              .Select(text => text.InnerText)
                                                              .First();
 
-                // The departure code is read between the first comma and the first closing
-                // parenthesis of that line.
-                int start = countryCodeLine.IndexOf(",");
+                // The departure code is read from after the first comma and its space up to the
+                // first closing parenthesis of that line.
+                int start = countryCodeLine.IndexOf(",") + 2;
                 int stop = countryCodeLine.IndexOf(")");
 
                 info.DepartureCountryCode = countryCodeLine.Substring(start, stop - start);
@@ -104,7 +104,7 @@ namespace RouteFinderParser
 
             if (string.IsNullOrWhiteSpace(info.DestinationCountryCode))
             {
-                int start = legLine.IndexOf(",");
+                int start = legLine.IndexOf(",") + 2;
                 int stop = legLine.IndexOf(")");
 
                 info.DestinationCountryCode = legLine.Substring(start, stop - start);
@@ -186,8 +186,8 @@ namespace RouteFinderParser
                     //Frequency can be blank
                     if (collection[1].ToString().Contains('.'))
                     {
+                        newLeg.Frequency = collection[1].ToString().Trim();
                         counter = counter + 2;
-                        newLeg.Frequency = collection[counter].ToString();
                     }
                     else
                     {
