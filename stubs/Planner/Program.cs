@@ -121,7 +121,7 @@ namespace Stubs
         static double Radians(double degrees) => degrees * Math.PI / 180;
 
         /// <summary>
-        /// Writes N43°40'37'' from 43.6772: hemisphere and degrees, then minutes, then seconds.
+        /// Writes N43°40'38'' from 43.6772: hemisphere and degrees, then minutes, then seconds.
         /// </summary>
         static string Dms(double value, char positive, char negative, int degreeDigits)
         {
