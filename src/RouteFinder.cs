@@ -104,8 +104,10 @@ namespace RouteFinderParser
 
             if (string.IsNullOrWhiteSpace(info.DestinationCountryCode))
             {
-                int start = legLine.IndexOf(",") + 2;
-                int stop = legLine.IndexOf(")");
+                // The line can hold the departure too, so the code is read from the last comma
+                // before "): " up to it.
+                int stop = legLine.IndexOf("): ");
+                int start = legLine.LastIndexOf(",", stop) + 2;
 
                 info.DestinationCountryCode = legLine.Substring(start, stop - start);
             }

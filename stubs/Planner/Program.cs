@@ -90,8 +90,8 @@ namespace Stubs
 
             string overview = string.Join(" ", route.Select(p => p.Id));
             return "<html><head><title>Computed route</title></head><body>\n"
-                + "Computed route from <b>" + from.Name + "</b> (" + from.Id + ", " + from.CountryCode + ") to <b>"
-                + to.Name + "</b> (" + to.Id + ", " + to.CountryCode + "): " + route.Count + " fixes, " + total + " nautical miles\n"
+                + "<p>Computed route from <b>" + from.Name + "</b> (" + from.Id + ", " + from.CountryCode + ") to <b>"
+                + to.Name + "</b> (" + to.Id + ", " + to.CountryCode + "): " + route.Count + " fixes, " + total + " nautical miles</p>\n"
                 + "<br><tt>" + overview + "</tt>\n"
                 + "<br><tt>" + overview.Replace(" ", " DCT ") + "</tt>\n"
                 + "<pre>" + rows + "</pre>\n</body></html>\n";
