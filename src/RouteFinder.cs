@@ -129,7 +129,6 @@ namespace RouteFinderParser
             // second as destination.
             List<HtmlNode> airportNodes = doc.DocumentNode.SelectNodes("//b")
                                             .Where(x => x.InnerText.Contains("/"))
-                                            .Select(g => g)
                                             .ToList();
 
             info.DepartureName = airportNodes[0].InnerText;
@@ -161,7 +160,7 @@ namespace RouteFinderParser
                                             info.TotalDistance);
 
             List<string> routeLegLines = doc.DocumentNode.SelectSingleNode("//pre").InnerText
-                                .Split(new string[] { "\n" }, StringSplitOptions.None).ToList<string>();
+                                .Split(new string[] { "\n" }, StringSplitOptions.None).ToList();
 
             //remove the header row - already parsed in the previous step
             routeLegLines.RemoveAt(0);
@@ -214,7 +213,7 @@ namespace RouteFinderParser
                     StringBuilder sb = new StringBuilder();
                     // All remaining tokens, with their trailing whitespace kept, form the name and
                     // remarks.
-                    for (int i = counter; i < (collection.Count); i++)
+                    for (int i = counter; i < collection.Count; i++)
                     {
                         sb.Append(collection[i].ToString());
                     }
