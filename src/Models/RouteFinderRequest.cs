@@ -41,24 +41,24 @@ namespace RouteFinderParser.Models
         {
             get
             {
-                Dictionary<string, string> x = new Dictionary<string, string>();
-                x.Add("id1", Departure);
-                x.Add("ic1", DepartureCountryCode);
-                x.Add("id2", Destination);
-                x.Add("ic2", DestinationCountryCode);
-                x.Add("minalt", MinimumAltitude);
-                x.Add("maxalt", MaximumAltitude);
+                Dictionary<string, string> fields = new Dictionary<string, string>();
+                fields.Add("id1", Departure);
+                fields.Add("ic1", DepartureCountryCode);
+                fields.Add("id2", Destination);
+                fields.Add("ic2", DestinationCountryCode);
+                fields.Add("minalt", MinimumAltitude);
+                fields.Add("maxalt", MaximumAltitude);
                 // The level is sent as the enum name: Both, Low or High.
-                x.Add("lvl", Level.ToString());
-                x.Add("dbid", AiracCycle);
-                x.Add("usesid", Utilities.boolToYN(UseSids));
-                x.Add("usestar", Utilities.boolToYN(UseStars));
-                x.Add("easet", "Y");
-                x.Add("rnav", Utilities.boolToYN(RNAV));
-                x.Add("tacan", Utilities.boolToYN(TACAN));
-                x.Add("nats", Utilities.boolToYN(NATS));
-                x.Add("k", "1270001530");
-                return x;
+                fields.Add("lvl", Level.ToString());
+                fields.Add("dbid", AiracCycle);
+                fields.Add("usesid", Utilities.boolToYN(UseSids));
+                fields.Add("usestar", Utilities.boolToYN(UseStars));
+                fields.Add("easet", "Y");
+                fields.Add("rnav", Utilities.boolToYN(RNAV));
+                fields.Add("tacan", Utilities.boolToYN(TACAN));
+                fields.Add("nats", Utilities.boolToYN(NATS));
+                fields.Add("k", "1270001530");
+                return fields;
             }
         }
     }
